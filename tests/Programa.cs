@@ -81,6 +81,27 @@ namespace EnviarEmail.Tests
         }
 
         /// <summary>
+        /// The e-mail of job agendamento, under the same id.
+        /// </summary>
+        public void Email(int agendamento, string para, string cc, string cco, string assunto, string corpo)
+        {
+            Sql("INSERT INTO BIAGENDAMENTOACAOEMAIL VALUES (@p0, @p0, @p1, @p2, @p3, @p4, @p5)", agendamento, para, cc, cco, assunto, corpo);
+        }
+
+        /// <summary>
+        /// Attaches a stored dashboard, with items named after the given ones and one parameter
+        /// 'Cliente', to the e-mail of job agendamento, giving the parameter a stored value.
+        /// </summary>
+        public void Dashboard(int id, int agendamento, string titulo, int itemPorAnexo, string valor, params string[] itens)
+        {
+            string xml = "<Dashboard><Title Text=\"" + titulo + "\"/><Parameters><Parameter Name=\"Cliente\" Value=\"0\"/></Parameters><Items>" +
+                string.Concat(itens.Select(i => "<Grid ComponentName=\"" + i + "\" Name=\"" + i + "\"/>")) + "</Items></Dashboard>";
+            Sql("INSERT INTO BIDASHBOARDS VALUES (@p0, @p1)", id, xml);
+            Sql("INSERT INTO BIANEXOSXDASHBOARDS VALUES (@p0, @p1, @p0, @p2)", id, agendamento, itemPorAnexo);
+            Sql("INSERT INTO BIDASHBOARDSXPARAMETROS VALUES (@p0, 'Cliente', @p1)", id, valor);
+        }
+
+        /// <summary>
         /// A log row of an earlier run, started at now plus the SQLite date modifier quando.
         /// </summary>
         public void Log(int agendamento, string status, string quando)
