@@ -89,8 +89,7 @@ namespace DevExpress.DataAccess.Excel
                 }
                 while (leitor.Read())
                 {
-                    object[] linha = new object[leitor.FieldCount];
-                    leitor.GetValues(linha);
+                    object[] linha = Enumerable.Range(0, leitor.FieldCount).Select(leitor.GetValue).ToArray();
                     if (!SourceOptions.SkipEmptyRows || linha.Any(c => c != null))
                     {
                         linhas.Add(linha);
