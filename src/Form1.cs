@@ -354,7 +354,7 @@ namespace EnviarEmail
 "    a.comandocondicao,  " + //4
 "    e.idagendamentoacaoemail,  " + //5
 "    coalesce  " +   //6
-"        ( " +
+"        (( " +
 "	        select cast(o.iddashboard as varchar(10)) + ';' as [text()] " +
 "	        from bianexosxdashboards as o where o.idagendamentoacaoemail = e.idagendamentoacaoemail " +
 "	        order by o.iddashboard " +
@@ -404,7 +404,7 @@ namespace EnviarEmail
 "    a.comandocondicao,  " + //4
 "    e.idagendamentoacaoemail,  " + //5
 "    coalesce  " +
-"        ( " +
+"        (( " +
 "	        select cast(o.iddashboard as varchar(10)) + ';' as [text()] " +
 "	        from bianexosxdashboards as o where o.idagendamentoacaoemail = e.idagendamentoacaoemail " +
 "	        order by o.iddashboard " +
@@ -459,7 +459,7 @@ namespace EnviarEmail
 "    a.comandocondicao,  " + //4
 "    e.idagendamentoacaoemail,  " + //5
 "    coalesce  " +
-"        ( " +
+"        (( " +
 "	        select cast(o.iddashboard as varchar(10)) + ';' as [text()] " +
 "	        from bianexosxdashboards as o where o.idagendamentoacaoemail = e.idagendamentoacaoemail " +
 "	        order by o.iddashboard " +
@@ -523,7 +523,7 @@ namespace EnviarEmail
 "    a.comandocondicao,  " + //4
 "    e.idagendamentoacaoemail,  " + //5
 "    coalesce  " +
-"        ( " +
+"        (( " +
 "	        select cast(o.iddashboard as varchar(10)) + ';' as [text()] " +
 "	        from bianexosxdashboards as o where o.idagendamentoacaoemail = e.idagendamentoacaoemail " +
 "	        order by o.iddashboard " +

@@ -20,6 +20,7 @@ namespace EnviarEmail.Tests
         [Theory]
         [InlineData("ORACLE")]
         [InlineData("ORACLEMANAGED")]
+        [InlineData("SQL")]
         public void Acao1EnviaUmaMensagemComOsDashboardsEmPdf(string dataBase)
         {
             using (Correio correio = new Correio())
@@ -71,6 +72,7 @@ namespace EnviarEmail.Tests
         [Theory]
         [InlineData("ORACLE")]
         [InlineData("ORACLEMANAGED")]
+        [InlineData("SQL")]
         public void Acao3EnviaUmaMensagemPorLinhaComOsValoresDaLinha(string dataBase)
         {
             using (Correio correio = new Correio())
@@ -99,13 +101,14 @@ namespace EnviarEmail.Tests
         [Theory]
         [InlineData("ORACLE")]
         [InlineData("ORACLEMANAGED")]
+        [InlineData("SQL")]
         public void Acao3ComEnderecoRuimFalhaSoAquelaLinha(string dataBase)
         {
             using (Correio correio = new Correio())
             using (Programa programa = new Programa(dataBase, correio.Porta))
             {
                 programa.Disparo(1, 1);
-                programa.Agendamento(1, 1, 3, "SELECT 'isto não é endereço' AS EMAIL, 'A' AS NOME FROM DUAL UNION ALL SELECT 'bia@exemplo.com', 'B' FROM DUAL");
+                programa.Agendamento(1, 1, 3, "SELECT 'isto não é endereço' AS EMAIL, 'A' AS NOME" + programa.Dual + " UNION ALL SELECT 'bia@exemplo.com', 'B'" + programa.Dual);
                 programa.Email(1, "#EMAIL#", null, null, "Aviso", "#NOME#");
 
                 programa.Rodar(fecharMensagens: true);

@@ -28,6 +28,7 @@ namespace EnviarEmail.Tests
         [Theory]
         [InlineData("ORACLE")]
         [InlineData("ORACLEMANAGED")]
+        [InlineData("SQL")]
         public void Acao2RodaOComandoEGravaSucessoComInicioEFim(string dataBase)
         {
             using (Programa programa = new Programa(dataBase))
@@ -49,6 +50,7 @@ namespace EnviarEmail.Tests
         [Theory]
         [InlineData("ORACLE")]
         [InlineData("ORACLEMANAGED")]
+        [InlineData("SQL")]
         public void Acao2ComComandoInvalidoGravaFalhaComOErro(string dataBase)
         {
             using (Programa programa = new Programa(dataBase))
@@ -67,14 +69,15 @@ namespace EnviarEmail.Tests
         [Theory]
         [InlineData("ORACLE")]
         [InlineData("ORACLEMANAGED")]
+        [InlineData("SQL")]
         public void ACondicaoPrecisaDevolver1(string dataBase)
         {
             using (Programa programa = new Programa(dataBase))
             {
                 programa.Sql("CREATE TABLE RODADAS (ID NUMBER)");
-                programa.Disparo(1, 1, "SELECT 0 FROM DUAL");
+                programa.Disparo(1, 1, "SELECT 0" + programa.Dual);
                 programa.Agendamento(1, 1, 2, "INSERT INTO RODADAS VALUES (1)");
-                programa.Disparo(2, 1, "SELECT COUNT(*) FROM DUAL");
+                programa.Disparo(2, 1, "SELECT COUNT(*)" + programa.Dual);
                 programa.Agendamento(2, 2, 2, "INSERT INTO RODADAS VALUES (2)");
                 programa.Disparo(3, 1, " ");
                 programa.Agendamento(3, 3, 2, "INSERT INTO RODADAS VALUES (3)");
@@ -92,6 +95,7 @@ namespace EnviarEmail.Tests
         [Theory]
         [InlineData("ORACLE")]
         [InlineData("ORACLEMANAGED")]
+        [InlineData("SQL")]
         public void OsDisparosEscolhemSoOsAgendamentosDevidos(string dataBase)
         {
             DateTime agora = DateTime.Now;
@@ -134,7 +138,7 @@ namespace EnviarEmail.Tests
                 programa.Rodar();
                 programa.Rodar();
 
-                Assert.Equal(new object[] { 10L, 20L, 30L, 40L }, programa.Consulta("SELECT IDAGENDAMENTO FROM BIAGENDAMENTOSLOGS WHERE IDLOGAGENDAMENTO > 3 ORDER BY 1").Select(l => l[0]));
+                Assert.Equal(new[] { 10L, 20L, 30L, 40L }, programa.Consulta("SELECT IDAGENDAMENTO FROM BIAGENDAMENTOSLOGS WHERE IDLOGAGENDAMENTO > 3 ORDER BY 1").Select(l => Convert.ToInt64(l[0])));
             }
         }
     }

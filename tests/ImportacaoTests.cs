@@ -19,6 +19,7 @@ namespace EnviarEmail.Tests
         [Theory]
         [InlineData("ORACLE", "VARCHAR (4000)")]
         [InlineData("ORACLEMANAGED", "NUMBER(14,0)")]
+        [InlineData("SQL", "VARCHAR (4000)")]
         public void Acao4TrocaATabelaPelaPlanilha(string dataBase, string tipoQuantidade)
         {
             DateTime hoje = DateTime.Now;
@@ -36,7 +37,7 @@ namespace EnviarEmail.Tests
                 Assert.Equal(new[] { "Caderno|3|capa dura", "Caneta|10|it's blue", "Lápis||ok" },
                     programa.Consulta("SELECT PRODUTO || '|' || TRIM(QUANTIDADE) || '|' || OBSERVACAO FROM VENDAS ORDER BY 1").Select(l => (string)l[0]));
                 Assert.Equal(new[] { "PRODUTO VARCHAR (4000)", "QUANTIDADE " + tipoQuantidade, "OBSERVACAO VARCHAR (4000)" },
-                    programa.Consulta("SELECT name || ' ' || upper(type) FROM pragma_table_info('VENDAS') ORDER BY cid").Select(l => (string)l[0]));
+                    programa.Consulta("SELECT upper(name || ' ' || type) FROM pragma_table_info('VENDAS') ORDER BY cid").Select(l => (string)l[0]));
                 Assert.Equal(new[] { "SUCESSO: " }, programa.Logs(1));
             }
         }

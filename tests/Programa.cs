@@ -18,9 +18,16 @@ namespace EnviarEmail.Tests
         public readonly string Pasta = Path.Combine(Path.GetTempPath(), "enviaremail-" + Guid.NewGuid().ToString("N"));
         private readonly string saida = AppDomain.CurrentDomain.BaseDirectory;
         private readonly string banco;
+        private readonly Process sqlServer;
+
+        /// <summary>
+        /// What a SELECT of constants ends with in this database's SQL.
+        /// </summary>
+        public readonly string Dual;
 
         public Programa(string dataBase, int portaSmtp = 2525)
         {
+            Dual = dataBase == "SQL" ? "" : " FROM DUAL";
             Directory.CreateDirectory(Path.Combine(Pasta, "planilhas"));
             foreach (string arquivo in new[] { "EnviarEmail.exe", "DevExpress.dll", "ExcelDataReader.dll", "Oracle.DataAccess.dll", "Oracle.ManagedDataAccess.dll" })
             {
@@ -31,8 +38,15 @@ namespace EnviarEmail.Tests
             config.Descendants("add").Single(a => (string)a.Attribute("key") == "DataBase").SetAttributeValue("value", dataBase);
             config.Descendants("add").Single(a => (string)a.Attribute("key") == "Port").SetAttributeValue("value", portaSmtp);
             config.Descendants("add").Single(a => (string)a.Attribute("name") == "ConexaoOracle").SetAttributeValue("connectionString", "Data Source=" + banco);
+            Sql(File.ReadAllText(Path.Combine(saida, "modelo", dataBase == "SQL" ? "sqlserver.sql" : "oracle.sql")));
+            if (dataBase == "SQL")
+            {
+                // The SQL Server stand-in serves the same kind of file.
+                int porta = Servidores.PortaLivre();
+                sqlServer = Servidores.Iniciar("mono", "\"" + Path.Combine(saida, "SqlServer.exe") + "\" \"" + banco + "\" " + porta, porta);
+                config.Descendants("add").Single(a => (string)a.Attribute("name") == "ConexaoSQL").SetAttributeValue("connectionString", "Data Source=127.0.0.1," + porta + ";Initial Catalog=bi;User Id=bi;Password=bi");
+            }
             config.Save(Path.Combine(Pasta, "EnviarEmail.exe.config"));
-            Sql(File.ReadAllText(Path.Combine(saida, "modelo", "oracle.sql")));
         }
 
         public void Sql(string sql, params object[] valores)
@@ -142,6 +156,11 @@ namespace EnviarEmail.Tests
 
         public void Dispose()
         {
+            if (sqlServer != null)
+            {
+                sqlServer.Kill();
+                sqlServer.WaitForExit();
+            }
             Directory.Delete(Pasta, true);
         }
     }

@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
+using Stubs;
 
 #if GERENCIADO
 namespace Oracle.ManagedDataAccess.Client
@@ -32,7 +33,7 @@ namespace Oracle.DataAccess.Client
         public OracleConnection(string connectionString)
         {
             DbConnectionStringBuilder partes = new DbConnectionStringBuilder { ConnectionString = connectionString };
-            Conexao = new SqliteConnection("Data Source=" + partes["Data Source"]);
+            Conexao = new SqliteConnection("Data Source=" + partes["Data Source"] + ";DateTimeFormat=JulianDay");
         }
 
         public void Open()
@@ -102,7 +103,7 @@ namespace Oracle.DataAccess.Client
                     for (int i = 0; i < leitor.FieldCount; i++)
                     {
                         object valor = leitor.GetValue(i);
-                        // NUMBER comes back as decimal.
+                        // NUMBER comes back as decimal, and DATE as DateTime.
                         valores[i] = valor is long || valor is double ? Convert.ToDecimal(valor) : valor;
                     }
                     tabela.Rows.Add(valores);
@@ -176,32 +177,12 @@ namespace Oracle.DataAccess.Client
         }
     }
 
-    // Dates are kept as Julian day numbers in local time, so that comparisons and date + days work.
-    internal static class Datas
-    {
-        internal static double Juliano(DateTime data)
-        {
-            return data.ToOADate() + 2415018.5;
-        }
-
-        internal static DateTime Data(object juliano)
-        {
-            return DateTime.FromOADate(Convert.ToDouble(juliano, CultureInfo.InvariantCulture) - 2415018.5);
-        }
-
-        internal static string Mascara(string formato)
-        {
-            return formato.ToLowerInvariant().Replace("hh24", "HH").Replace("mi", "§").Replace("mm", "MM").Replace("§", "mm");
-        }
-    }
-
     [SqliteFunction(Name = "SYSDATE", Arguments = 0, FuncType = FunctionType.Scalar)]
     internal class Sysdate : SqliteFunction
     {
         public override object Invoke(object[] args)
         {
-            DateTime agora = DateTime.Now;
-            return Datas.Juliano(agora.AddTicks(-(agora.Ticks % TimeSpan.TicksPerSecond)));
+            return Datas.Agora();
         }
     }
 
@@ -219,7 +200,12 @@ namespace Oracle.DataAccess.Client
     {
         public override object Invoke(object[] args)
         {
-            return Datas.Juliano(DateTime.ParseExact(args[0].ToString(), Datas.Mascara(args[1].ToString()), CultureInfo.InvariantCulture));
+            return Datas.Juliano(DateTime.ParseExact(args[0].ToString(), Mascara(args[1].ToString()), CultureInfo.InvariantCulture));
+        }
+
+        internal static string Mascara(string formato)
+        {
+            return formato.ToLowerInvariant().Replace("hh24", "HH").Replace("mi", "§").Replace("mm", "MM").Replace("§", "mm");
         }
     }
 
@@ -238,7 +224,7 @@ namespace Oracle.DataAccess.Client
                     // Oracle pads month names to the longest one.
                     return data.ToString("MMMM", CultureInfo.InvariantCulture).ToUpperInvariant().PadRight(9);
                 default:
-                    return data.ToString(Datas.Mascara(args[1].ToString()), CultureInfo.InvariantCulture);
+                    return data.ToString(ToDate.Mascara(args[1].ToString()), CultureInfo.InvariantCulture);
             }
         }
     }
