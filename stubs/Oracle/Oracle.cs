@@ -123,12 +123,12 @@ namespace Oracle.DataAccess.Client
         /// </summary>
         internal static string Traduzir(string sql)
         {
-            List<string> literais = new List<string>();
-            string codigo = Regex.Replace(sql, "'(?:[^']|'')*'", m => { literais.Add(m.Value); return "\u0001" + (literais.Count - 1) + "\u0002"; });
-            codigo = Regex.Replace(codigo, @"LISTAGG\s*\(([^()]*),([^()]*)\)\s*WITHIN\s+GROUP\s*\(\s*ORDER\s+BY\s+([^()]*)\)", "LISTAGG($1,$2,$3)", RegexOptions.IgnoreCase);
-            codigo = Regex.Replace(codigo, @"\bSYSDATE\b(?!\s*\()", "SYSDATE()", RegexOptions.IgnoreCase);
-            codigo = codigo.Replace("/", "*1.0/");
-            return Regex.Replace(codigo, "\u0001(\\d+)\u0002", m => literais[int.Parse(m.Groups[1].Value)]);
+            return Literais.Fora(sql, codigo =>
+            {
+                codigo = Regex.Replace(codigo, @"LISTAGG\s*\(([^()]*),([^()]*)\)\s*WITHIN\s+GROUP\s*\(\s*ORDER\s+BY\s+([^()]*)\)", "LISTAGG($1,$2,$3)", RegexOptions.IgnoreCase);
+                codigo = Regex.Replace(codigo, @"\bSYSDATE\b(?!\s*\()", "SYSDATE()", RegexOptions.IgnoreCase);
+                return codigo.Replace("/", "*1.0/");
+            });
         }
     }
 
@@ -178,12 +178,8 @@ namespace Oracle.DataAccess.Client
     }
 
     [SqliteFunction(Name = "SYSDATE", Arguments = 0, FuncType = FunctionType.Scalar)]
-    internal class Sysdate : SqliteFunction
+    internal class Sysdate : Relogio
     {
-        public override object Invoke(object[] args)
-        {
-            return Datas.Agora();
-        }
     }
 
     [SqliteFunction(Name = "NVL", Arguments = 2, FuncType = FunctionType.Scalar)]

@@ -257,37 +257,32 @@ namespace SqlServer
     /// </summary>
     internal static class Tsql
     {
-        private const string Literal = "\u0001\\d+\u0002";
-
         internal static string Traduzir(string sql)
         {
-            List<string> literais = new List<string>();
-            string codigo = Regex.Replace(sql, "'(?:[^']|'')*'", m => { literais.Add(m.Value); return "\u0001" + (literais.Count - 1) + "\u0002"; });
+            const string Literal = Literais.Padrao;
             RegexOptions opcoes = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            // (select x as [text()] from ... order by k for xml path(''), type).value('.[1]', 'varchar(max)')
-            // concatenates x over the rows.
-            codigo = Regex.Replace(codigo, @"\(\s*select\s+(?<valor>(?:(?!\bselect\b|\bfrom\b).)+?)\s+as\s+\[text\(\)\]\s+(?<resto>from\s(?:(?!\bselect\b).)+?)\s+for\s+xml\s+path\s*\(\s*" + Literal + @"\s*\)\s*(?:,\s*type\s*)?\)\s*\.value\s*\(\s*" + Literal + @"\s*,\s*" + Literal + @"\s*\)",
-                "(select group_concat(valor, '') from (select ${valor} as valor ${resto}))", opcoes);
-            // The first argument of these is a name: day, weekday, DATETIME, varchar...
-            codigo = Regex.Replace(codigo, @"\b(convert|dateadd|datepart)\s*\(\s*(\w+)\s*,", "$1('$2',", opcoes);
-            codigo = Regex.Replace(codigo, @"\bcast\s*\((?<valor>(?:[^()]|\((?:[^()]|\([^()]*\))*\))*?)\s+as\s+date\s*\)", "DATA(${valor})", opcoes);
-            codigo = Regex.Replace(codigo, @"\bisnull\s*\(", "IFNULL(", opcoes);
-            // + next to a string joins strings.
-            codigo = Regex.Replace(codigo, @"\+\s*(?=" + Literal + ")|(?<=\u0002)\\s*\\+", " || ");
-            // The default collation compares text without regard to case.
-            codigo = Regex.Replace(codigo, @"=\s*(" + Literal + ")", "= $1 COLLATE NOCASE");
-            codigo = Regex.Replace(codigo, @"\(\s*max\s*\)", "", opcoes);
-            return Regex.Replace(codigo, "\u0001(\\d+)\u0002", m => literais[int.Parse(m.Groups[1].Value)]);
+            return Literais.Fora(sql, codigo =>
+            {
+                // (select x as [text()] from ... order by k for xml path(''), type).value('.[1]', 'varchar(max)')
+                // concatenates x over the rows.
+                codigo = Regex.Replace(codigo, @"\(\s*select\s+(?<valor>(?:(?!\bselect\b|\bfrom\b).)+?)\s+as\s+\[text\(\)\]\s+(?<resto>from\s(?:(?!\bselect\b).)+?)\s+for\s+xml\s+path\s*\(\s*" + Literal + @"\s*\)\s*(?:,\s*type\s*)?\)\s*\.value\s*\(\s*" + Literal + @"\s*,\s*" + Literal + @"\s*\)",
+                    "(select group_concat(valor, '') from (select ${valor} as valor ${resto}))", opcoes);
+                // The first argument of these is a name: day, weekday, DATETIME, varchar...
+                codigo = Regex.Replace(codigo, @"\b(convert|dateadd|datepart)\s*\(\s*(\w+)\s*,", "$1('$2',", opcoes);
+                codigo = Regex.Replace(codigo, @"\bcast\s*\((?<valor>(?:[^()]|\((?:[^()]|\([^()]*\))*\))*?)\s+as\s+date\s*\)", "DATA(${valor})", opcoes);
+                codigo = Regex.Replace(codigo, @"\bisnull\s*\(", "IFNULL(", opcoes);
+                // + next to a string joins strings.
+                codigo = Regex.Replace(codigo, @"\+\s*(?=" + Literal + ")|(?<=\u0002)\\s*\\+", " || ");
+                // The default collation compares text without regard to case.
+                codigo = Regex.Replace(codigo, @"=\s*(" + Literal + ")", "= $1 COLLATE NOCASE");
+                return Regex.Replace(codigo, @"\(\s*max\s*\)", "", opcoes);
+            });
         }
     }
 
     [SqliteFunction(Name = "GETDATE", Arguments = 0, FuncType = FunctionType.Scalar)]
-    internal class GetDate : SqliteFunction
+    internal class GetDate : Relogio
     {
-        public override object Invoke(object[] args)
-        {
-            return Datas.Agora();
-        }
     }
 
     /// <summary>
