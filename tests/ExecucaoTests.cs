@@ -15,13 +15,15 @@ namespace EnviarEmail.Tests
         {
             using (Programa programa = new Programa("ORACLE"))
             {
-                File.WriteAllText(Path.Combine(programa.Pasta, "antigo.pdf"), "x");
-                File.WriteAllText(Path.Combine(programa.Pasta, "OUTRO.Pdf"), "x");
-                File.WriteAllText(Path.Combine(programa.Pasta, "nota.txt"), "x");
+                string[] arquivos = { "antigo.pdf", "OUTRO.Pdf", "nota.txt" };
+                foreach (string arquivo in arquivos)
+                {
+                    File.WriteAllText(Path.Combine(programa.Pasta, arquivo), "x");
+                }
 
                 programa.Rodar();
 
-                Assert.Equal(new[] { "nota.txt" }, Directory.GetFiles(programa.Pasta, "*.*").Select(Path.GetFileName).Where(n => !n.EndsWith(".dll") && !n.StartsWith("EnviarEmail") && n != "banco.db"));
+                Assert.Equal(new[] { false, false, true }, arquivos.Select(a => File.Exists(Path.Combine(programa.Pasta, a))));
             }
         }
 

@@ -58,14 +58,15 @@ namespace Oracle.DataAccess.Client
 
     public class OracleCommand
     {
+        private readonly OracleConnection conexao;
+
         public string CommandText { get; set; }
         public int CommandTimeout { get; set; }
-        public OracleConnection Connection { get; set; }
 
         public OracleCommand(string commandText, OracleConnection connection)
         {
             CommandText = commandText;
-            Connection = connection;
+            conexao = connection;
         }
 
         public int ExecuteNonQuery()
@@ -114,7 +115,7 @@ namespace Oracle.DataAccess.Client
 
         private SqliteCommand Comando()
         {
-            return new SqliteCommand(Traduzir(CommandText), Connection.Conexao) { CommandTimeout = CommandTimeout };
+            return new SqliteCommand(Traduzir(CommandText), conexao.Conexao) { CommandTimeout = CommandTimeout };
         }
 
         /// <summary>
