@@ -95,7 +95,7 @@ namespace SqlServer
                 tipo = cabecalho[0];
                 byte[] dados = new byte[(cabecalho[2] << 8 | cabecalho[3]) - 8];
                 LerTudo(rede, dados);
-                mensagem.Write(dados, 0, dados.Length);
+                Escrever(mensagem, dados);
             }
             while ((cabecalho[1] & 0x01) == 0);
             return mensagem.ToArray();
@@ -134,13 +134,13 @@ namespace SqlServer
             int deslocamento = opcoes.Length * 5 + 1;
             for (int i = 0; i < opcoes.Length; i++)
             {
-                resposta.Write(new byte[] { (byte)i, (byte)(deslocamento >> 8), (byte)deslocamento, 0, (byte)opcoes[i].Length }, 0, 5);
+                Escrever(resposta, new byte[] { (byte)i, (byte)(deslocamento >> 8), (byte)deslocamento, 0, (byte)opcoes[i].Length });
                 deslocamento += opcoes[i].Length;
             }
             resposta.WriteByte(0xFF);
             foreach (byte[] opcao in opcoes)
             {
-                resposta.Write(opcao, 0, opcao.Length);
+                Escrever(resposta, opcao);
             }
             return resposta.ToArray();
         }
@@ -149,9 +149,9 @@ namespace SqlServer
         {
             string catalogo = Encoding.Unicode.GetString(login7, BitConverter.ToUInt16(login7, 68), BitConverter.ToUInt16(login7, 70) * 2);
             MemoryStream ack = new MemoryStream();
-            ack.Write(new byte[] { 0x01, 0x74, 0x00, 0x00, 0x04 }, 0, 5);
+            Escrever(ack, new byte[] { 0x01, 0x74, 0x00, 0x00, 0x04 });
             BVarchar(ack, "Microsoft SQL Server");
-            ack.Write(new byte[] { 15, 0, 0x07, 0xD0 }, 0, 4);
+            Escrever(ack, new byte[] { 15, 0, 0x07, 0xD0 });
             MemoryStream ambiente = new MemoryStream();
             ambiente.WriteByte(0x01);
             BVarchar(ambiente, catalogo);
@@ -208,7 +208,7 @@ namespace SqlServer
             {
                 MemoryStream corpo = new MemoryStream();
                 Escrever(corpo, BitConverter.GetBytes(50000));
-                corpo.Write(new byte[] { 1, 16 }, 0, 2);
+                Escrever(corpo, new byte[] { 1, 16 });
                 Escrever(corpo, BitConverter.GetBytes((ushort)erro.Message.Length));
                 Escrever(corpo, Encoding.Unicode.GetBytes(erro.Message));
                 BVarchar(corpo, "localhost");
