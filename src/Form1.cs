@@ -875,9 +875,9 @@ namespace EnviarEmail
 
                         // Neste caso é obrigatório mais de um anexo por isso preenchi o segundo
                         string[] IDDashboards = ",".Split(',');
-                        // A single space means no dashboards, and nothing is attached. Any other
-                        // value, including an empty string, goes on to be split.
-                        if (row1["IDDASHBOARD"].ToString() != " ")
+                        // A blank value ('' or ' ') means no dashboards, and nothing is attached.
+                        // Any other value goes on to be split.
+                        if (row1["IDDASHBOARD"].ToString().Trim() != "")
                         {
                             if (DataBase == "ORACLE")
                             {
@@ -1866,7 +1866,7 @@ namespace EnviarEmail
                                         // Neste caso é obrigatório mais de um anexo por isso preenchi o segundo
                                         string[] IDDashboards = ",".Split(',');
 
-                                        // Unlike action 1, Trim treats both '' and ' ' as meaning
+                                        // As in action 1, Trim treats both '' and ' ' as meaning
                                         // no dashboards.
                                         if (row1["IDDASHBOARD"].ToString().Trim() != "")
                                         {

@@ -50,6 +50,28 @@ namespace EnviarEmail.Tests
             }
         }
 
+        [Theory]
+        [InlineData("ORACLE")]
+        [InlineData("ORACLEMANAGED")]
+        [InlineData("SQL")]
+        public void Acao1SemDashboardEnviaSemAnexos(string dataBase)
+        {
+            using (Correio correio = new Correio())
+            using (Programa programa = new Programa(dataBase, correio.Porta))
+            {
+                programa.Disparo(1, 1);
+                programa.Agendamento(1, 1, 1);
+                programa.Email(1, "equipe@firma.com;rh@firma.com", " ", " ", "Reunião às 10h", "<p>Sala 3</p>");
+
+                programa.Rodar();
+
+                MimeMessage mensagem = Assert.Single(correio.Mensagens());
+                Assert.Equal(2, mensagem.To.Count);
+                Assert.Empty(mensagem.Attachments);
+                Assert.Equal(new[] { "SUCESSO: " }, programa.Logs(1));
+            }
+        }
+
         [Fact]
         public void Acao1ComCopiaVaziaFalhaSemEnviar()
         {
