@@ -270,6 +270,7 @@ namespace EnviarEmail
   "                         WHERE C.MENSAGEMSTATUS = 'SUCESSO' "+
   "                         AND TO_CHAR(SYSDATE, 'MONTH') = TO_CHAR(C.DATAINICIO, 'MONTH') "+
   "                         AND TO_CHAR(SYSDATE, 'DD') = TO_CHAR(C.DATAINICIO, 'DD')  "+
+  "                         AND TO_CHAR(SYSDATE, 'YYYY') = TO_CHAR(C.DATAINICIO, 'YYYY') "+
   "                         ) "+
   "                     AND "+
   "                     ( "+
@@ -480,7 +481,7 @@ namespace EnviarEmail
 "    left join biagendamentoacaoprocesso f on f.idagendamento = b.idagendamento " +
 "	where " +
 "	a.datainicial <= getdate() and " +
-"	a.datafinal >= dateadd(day,a.recorrencia,getdate()) and " +
+"	a.datafinal >= getdate() and " +
 "   substring(convert(varchar,sysdatetime()),12,5)between a.horainiciorecorrencia and horafimrecorrencia and " +
 "	a.ativo = 1 and  " +
 "	a.idtipodisparo = 3 and " +
@@ -544,7 +545,7 @@ namespace EnviarEmail
 "    left join biagendamentoacaoprocesso f on f.idagendamento = b.idagendamento " +
 "	where " +
 "	a.datainicial <= getdate() and " +
-"	a.datafinal >= dateadd(day,a.recorrencia,getdate()) and " +
+"	a.datafinal >= getdate() and " +
 "   substring(convert(varchar,sysdatetime()),12,5)between a.horainiciorecorrencia and horafimrecorrencia and " +
 "	a.ativo = 1 and  " +
 "	a.idtipodisparo = 4 and " +
@@ -555,6 +556,7 @@ namespace EnviarEmail
 "		where c.mensagemstatus = 'sucesso' " +
 "       and    datepart(month, GetDate())=datepart(month, c.datainicio) "+
 "       and    datepart(day, GetDate())=datepart(day, c.datainicio) "+
+"       and    datepart(year, GetDate())=datepart(year, c.datainicio) "+
 "		) " +
 "	and " +
 "	( " +
@@ -782,10 +784,9 @@ namespace EnviarEmail
                                 // column of the first row is used. A NUMBER 1 comes back as
                                 // decimal 1, whose text is '1'.
                                 OracleCommand cmd = new OracleCommand(row1["COMANDOCONDICAO"].ToString(), sqlConnection);
-                                // With no rows, ExecuteScalar returns null and ToString throws.
-                                // Only the outer catch handles that, and it ends the run for every
-                                // remaining job.
-                                Condicao = cmd.ExecuteScalar().ToString();
+                                // With no rows, ExecuteScalar returns null, which Convert.ToString
+                                // turns into '', so the job is skipped like any other result.
+                                Condicao = Convert.ToString(cmd.ExecuteScalar());
                                 sqlConnection.Close();
                                 sqlConnection.Dispose();
 
@@ -800,9 +801,9 @@ namespace EnviarEmail
                             {
                                 sqlConnection.Open();
                                 Oracle.ManagedDataAccess.Client.OracleCommand cmd = new Oracle.ManagedDataAccess.Client.OracleCommand(row1["COMANDOCONDICAO"].ToString(), sqlConnection);
-                                // Same condition test through the managed driver, with the same
-                                // null case.
-                                Condicao = cmd.ExecuteScalar().ToString();
+                                // Same condition test through the managed driver, with no rows
+                                // giving '' in the same way.
+                                Condicao = Convert.ToString(cmd.ExecuteScalar());
                                 sqlConnection.Close();
                                 sqlConnection.Dispose();
 
@@ -821,7 +822,7 @@ namespace EnviarEmail
                                 SqlCommand cmd = new SqlCommand(row1["COMANDOCONDICAO"].ToString(), sqlConnection);
                                 // On SQL Server an int 1 gives '1', but a bit column holding true
                                 // gives 'True', which does not pass the test below.
-                                Condicao = cmd.ExecuteScalar().ToString();
+                                Condicao = Convert.ToString(cmd.ExecuteScalar());
                                 sqlConnection.Close();
                                 sqlConnection.Dispose();
                             }
@@ -961,6 +962,9 @@ namespace EnviarEmail
 
                                                 OracleDataAdapter ad1 = new OracleDataAdapter(command1);
                                                 ad1.Fill(dtbl1);
+                                                // Empties the slots, so that a dashboard with fewer
+                                                // pairs keeps none from the one before.
+                                                LimparParametros();
                                                 if (dtbl1.Rows.Count > 0)
                                                 {
                                                     // Restarts the position so that the first row fills
@@ -1158,6 +1162,7 @@ namespace EnviarEmail
 
                                             Oracle.ManagedDataAccess.Client.OracleDataAdapter ad1 = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(command1);
                                             ad1.Fill(dtbl1);
+                                            LimparParametros();
                                             if (dtbl1.Rows.Count > 0)
                                             {
                                                 conta = 0;
@@ -1301,6 +1306,7 @@ namespace EnviarEmail
                                                 // previous dashboard, so only this dashboard's pairs
                                                 // are in it.
                                                 ad1.Fill(dtbl1);
+                                                LimparParametros();
                                             if (dtbl1.Rows.Count > 0)
                                             {
                                                 conta = 0;
@@ -1448,11 +1454,9 @@ namespace EnviarEmail
                         // configuração do email
                         foreach (var item in Emailscc.ToList())
                         {
-                            // Only an entry that is exactly one space is skipped. An empty entry
-                            // reaches MailAddress and throws, so an unused EMAILCC or EMAILCCO has
-                            // to hold ' ' for the send to go through. A NULL column gives '' and
-                            // the job is logged as FALHA.
-                            if (item != " ")
+                            // Blank entries are skipped, as in action 3, so an unused EMAILCC or
+                            // EMAILCCO may hold ' ', '' or NULL.
+                            if (item.Trim() != "")
                             {
                                 MailAddress copy = new MailAddress(item);
                                 email.CC.Add(copy);
@@ -1461,8 +1465,8 @@ namespace EnviarEmail
 
                         foreach (var item in Emailscco.ToList())
                         {
-                            // The same single-space rule applies to the blind copies.
-                            if (item != " ")
+                            // The same blank-entry skip applies to the blind copies.
+                            if (item.Trim() != "")
                             {
                                 MailAddress copy = new MailAddress(item);
                                 email.Bcc.Add(copy);
@@ -1486,6 +1490,8 @@ namespace EnviarEmail
                             // Send is synchronous, so the log below is written only after the
                             // server has accepted the message.
                             smtp.Send(email);
+                            // Releases the attachments' open PDF files.
+                            email.Dispose();
 
                             smtp.SendCompleted += (s, e) =>
                             {
@@ -1942,6 +1948,7 @@ namespace EnviarEmail
                                                     // action, as in action 1.
                                                     OracleDataAdapter ad1 = new OracleDataAdapter(command1);
                                                     ad1.Fill(dtbl1);
+                                                    LimparParametros();
                                                     if (dtbl1.Rows.Count > 0)
                                                     {
                                                         conta = 0;
@@ -2156,6 +2163,7 @@ namespace EnviarEmail
 
                                                     Oracle.ManagedDataAccess.Client.OracleDataAdapter ad1 = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(command1);
                                                     ad1.Fill(dtbl1);
+                                                    LimparParametros();
                                                     if (dtbl1.Rows.Count > 0)
                                                     {
                                                         conta = 0;
@@ -2357,6 +2365,7 @@ namespace EnviarEmail
                                                     command1.ExecuteScalar();
                                                     SqlDataAdapter ad1 = new SqlDataAdapter(command1);
                                                     ad1.Fill(dtbl1);
+                                                    LimparParametros();
                                                     if (dtbl1.Rows.Count > 0)
                                                     {
                                                         conta = 0;
@@ -2649,6 +2658,7 @@ namespace EnviarEmail
                                             // Sent synchronously, so the SUCESSO row below follows
                                             // only an accepted message.
                                             smtp.Send(email);
+                                            email.Dispose();
                                             smtp.SendCompleted += (s, e) =>
                                             {
                                                 smtp.Dispose();
@@ -2712,25 +2722,24 @@ namespace EnviarEmail
 
                                     catch (Exception erromail)
                                     {
-                                        // MessageBox.Show waits until someone closes it, so the
-                                        // loop pauses at every failed row before the failure is
-                                        // logged. The numbered markers show which catch produced
-                                        // the box.
-                                        MessageBox.Show("=====> 1 <===== " + erromail.Message);
+                                        // The numbered markers go to the debug output, which
+                                        // shows which catch was reached without waiting for a
+                                        // click, so an unattended run goes on to the next row.
+                                        System.Diagnostics.Debug.WriteLine("=====> 1 <===== " + erromail.Message);
                                     #region CatchEmail
 
-                                    // The failure row is written after the box has been closed.
+                                    // The failure row goes through a fresh connection.
                                     if (DataBase == "ORACLE")
                                     {
-                                        MessageBox.Show("=====> 2 <===== " + erromail.Message);
+                                        System.Diagnostics.Debug.WriteLine("=====> 2 <===== " + erromail.Message);
                                         using (OracleConnection sqlConnection = new OracleConnection(ConnectionString))
                                         {
                                             sqlConnection.Open();
                                             data = DateTime.Now;
                                             hordafim = data.ToString("dd/MM/yyyy HH:mm:ss");
                                             OracleCommand cmd = new OracleCommand(" INSERT INTO BIAGENDAMENTOSLOGS VALUES ( NVL((SELECT MAX(IDLOGAGENDAMENTO) FROM BIAGENDAMENTOSLOGS),0)+1 ," + row1["IDAGENDAMENTO"].ToString() + ",  0,  TO_DATE('" + horda + "','dd/mm/yyyy hh24:mi:ss'), TO_DATE('" + hordafim + "','dd/mm/yyyy hh24:mi:ss'), 'FALHA',  1,  '" + erromail.Message.Replace("'", "''") + "')", sqlConnection);
-                                        // Shows the exact INSERT text before it runs.
-                                        MessageBox.Show("=====> 2.1 <=====  INSERT INTO BIAGENDAMENTOSLOGS VALUES ( NVL((SELECT MAX(IDLOGAGENDAMENTO) FROM BIAGENDAMENTOSLOGS),0)+1 ," + row1["IDAGENDAMENTO"].ToString() + ",  0,  TO_DATE('" + horda + "','dd/mm/yyyy hh24:mi:ss'), TO_DATE('" + hordafim + "','dd/mm/yyyy hh24:mi:ss'), 'FALHA',  1,  '" + erromail.Message.Replace("'", "''") + "')");
+                                        // Writes the exact INSERT text before it runs.
+                                        System.Diagnostics.Debug.WriteLine("=====> 2.1 <=====  INSERT INTO BIAGENDAMENTOSLOGS VALUES ( NVL((SELECT MAX(IDLOGAGENDAMENTO) FROM BIAGENDAMENTOSLOGS),0)+1 ," + row1["IDAGENDAMENTO"].ToString() + ",  0,  TO_DATE('" + horda + "','dd/mm/yyyy hh24:mi:ss'), TO_DATE('" + hordafim + "','dd/mm/yyyy hh24:mi:ss'), 'FALHA',  1,  '" + erromail.Message.Replace("'", "''") + "')");
                                         cmd.ExecuteNonQuery();
                                             sqlConnection.Close();
                                             sqlConnection.Dispose();
@@ -2738,14 +2747,14 @@ namespace EnviarEmail
                                     }
                                     else if (DataBase == "ORACLEMANAGED")
                                     {
-                                        MessageBox.Show("=====> 3 <===== " + erromail.Message);
+                                        System.Diagnostics.Debug.WriteLine("=====> 3 <===== " + erromail.Message);
                                         using (Oracle.ManagedDataAccess.Client.OracleConnection sqlConnection = new Oracle.ManagedDataAccess.Client.OracleConnection(ConnectionString))
                                         {
                                             sqlConnection.Open();
                                             data = DateTime.Now;
                                             hordafim = data.ToString("dd/MM/yyyy HH:mm:ss");
                                             Oracle.ManagedDataAccess.Client.OracleCommand cmd = new Oracle.ManagedDataAccess.Client.OracleCommand(" INSERT INTO BIAGENDAMENTOSLOGS VALUES ( NVL((SELECT MAX(IDLOGAGENDAMENTO) FROM BIAGENDAMENTOSLOGS),0)+1 ," + row1["IDAGENDAMENTO"].ToString() + ",  0,  TO_DATE('" + horda + "','dd/mm/yyyy hh24:mi:ss'), TO_DATE('" + hordafim + "','dd/mm/yyyy hh24:mi:ss'), 'FALHA',  1,  '" + erromail.Message.Replace("'", "''") + "')", sqlConnection);
-                                            MessageBox.Show("=====> 3.1 <=====  INSERT INTO BIAGENDAMENTOSLOGS VALUES ( NVL((SELECT MAX(IDLOGAGENDAMENTO) FROM BIAGENDAMENTOSLOGS),0)+1 ," + row1["IDAGENDAMENTO"].ToString() + ",  0,  TO_DATE('" + horda + "','dd/mm/yyyy hh24:mi:ss'), TO_DATE('" + hordafim + "','dd/mm/yyyy hh24:mi:ss'), 'FALHA',  1,  '" + erromail.Message.Replace("'", "''") + "')");
+                                            System.Diagnostics.Debug.WriteLine("=====> 3.1 <=====  INSERT INTO BIAGENDAMENTOSLOGS VALUES ( NVL((SELECT MAX(IDLOGAGENDAMENTO) FROM BIAGENDAMENTOSLOGS),0)+1 ," + row1["IDAGENDAMENTO"].ToString() + ",  0,  TO_DATE('" + horda + "','dd/mm/yyyy hh24:mi:ss'), TO_DATE('" + hordafim + "','dd/mm/yyyy hh24:mi:ss'), 'FALHA',  1,  '" + erromail.Message.Replace("'", "''") + "')");
                                             cmd.ExecuteNonQuery();
                                             sqlConnection.Close();
                                             sqlConnection.Dispose();
@@ -2781,12 +2790,12 @@ namespace EnviarEmail
                                 // Reached when the COMANDO query itself fails, or when a row's
                                 // failure log cannot be written. One FALHA row covers the whole
                                 // job.
-                                MessageBox.Show("=====> 4 <===== " + et.Message);
+                                System.Diagnostics.Debug.WriteLine("=====> 4 <===== " + et.Message);
                             #region CatchEmail
                             // The job's FALHA row goes through a fresh connection.
                             if (DataBase == "ORACLE")
                             {
-                                MessageBox.Show("=====> 5 <===== " + et.Message);
+                                System.Diagnostics.Debug.WriteLine("=====> 5 <===== " + et.Message);
                                 using (OracleConnection sqlConnection = new OracleConnection(ConnectionString))
                                 {
                                     sqlConnection.Open();
@@ -2800,7 +2809,7 @@ namespace EnviarEmail
                             }
                             else if (DataBase == "ORACLEMANAGED")
                             {
-                                MessageBox.Show("=====> 6 <===== " + et.Message);
+                                System.Diagnostics.Debug.WriteLine("=====> 6 <===== " + et.Message);
                                 using (Oracle.ManagedDataAccess.Client.OracleConnection sqlConnection = new Oracle.ManagedDataAccess.Client.OracleConnection(ConnectionString))
                                 {
                                     sqlConnection.Open();
@@ -2848,9 +2857,10 @@ namespace EnviarEmail
                             // Used as the worksheet name and, after quoting, as the table name.
                             string nometabela = row1["OBSERVACOESS"].ToString();
 
-                            // Any error in this block is swallowed. The grid then keeps whatever
-                            // columns and rows it had before, and the drop, create and insert
-                            // steps below run against that.
+                            // An error in this block is kept and thrown again below, before the
+                            // drop, so the job is logged as FALHA and the table stays as it was
+                            // rather than being rebuilt from what the grid held before.
+                            Exception erroplanilha = null;
                             try
                             {
 
@@ -2888,7 +2898,7 @@ namespace EnviarEmail
                             // which contains data from Excel.
                             dataGridView1.DataSource = source;
                         }
-                        catch (Exception) { }
+                        catch (Exception ex) { erroplanilha = ex; }
                            
 
                         // The grid is the import's only source: its columns define the table and
@@ -2907,6 +2917,7 @@ namespace EnviarEmail
                                     // "DBO"."VENDAS" on Oracle and [dbo].[Vendas] on SQL Server. A
                                     // blank part throws and the job is logged as FALHA.
                                     string tabela = NomeObjeto(nometabela, true);
+                                    if (erroplanilha != null) throw erroplanilha;
                                     //nometabela
                                     try
                                     {
@@ -2986,7 +2997,7 @@ namespace EnviarEmail
                             catch (Exception ej)
                             {
                                 // The FALHA row uses a fresh connection and carries the first
-                                // error met in the drop, create or insert steps.
+                                // error met in the load, create or insert steps.
                                 using (OracleConnection sqlConnection = new OracleConnection(ConnectionString))
                                 {
                                     sqlConnection.Open();
@@ -3013,6 +3024,7 @@ namespace EnviarEmail
                                     // true selects Oracle quoting: upper-cased and wrapped in
                                     // double quotes.
                                     string tabela = NomeObjeto(nometabela, true);
+                                    if (erroplanilha != null) throw erroplanilha;
                                     //nometabela
                                     try
                                     {
@@ -3027,13 +3039,13 @@ namespace EnviarEmail
                                     {
                                         string tipocampo = "";
                                         // Only this case types its columns: a Double column
-                                        // becomes NUMBER(14,0), which keeps whole numbers only.
-                                        // The values are still inserted as quoted text.
+                                        // becomes NUMBER. The values are still inserted as
+                                        // quoted text.
                                         if ((column.ValueType.ToString()).ToUpper() == "SYSTEM.DOUBLE")
                                         {
-                                            // 14 digits with no decimal places; fractional values
-                                            // are rounded to whole numbers on insert.
-                                            tipocampo = "NUMBER(14,0)";
+                                            // No precision or scale is given, so fractional
+                                            // values are kept as they are.
+                                            tipocampo = "NUMBER";
                                         }
                                         if (tipocampo == "")
                                         {
@@ -3121,6 +3133,7 @@ namespace EnviarEmail
                                     SqlCommand cmd = new SqlCommand("", sqlConnection);
                                     // false selects bracket quoting for SQL Server.
                                     string tabela = NomeObjeto(nometabela, false);
+                                    if (erroplanilha != null) throw erroplanilha;
                                     //nometabela
                                     try
                                         {
@@ -3260,6 +3273,17 @@ namespace EnviarEmail
             // Upper-casing matches how Oracle stores unquoted names, so a table or column without
             // spaces or special characters can later be referred to without quotes.
             return oracle ? "\"" + parte.ToUpperInvariant() + "\"" : "[" + parte.Replace("]", "]]") + "]";
+        }
+
+        /// <summary>
+        /// Empties the ten parameter slots, names and values.
+        /// </summary>
+        private void LimparParametros()
+        {
+            NomeParametro1 = NomeParametro2 = NomeParametro3 = NomeParametro4 = NomeParametro5 = "";
+            NomeParametro6 = NomeParametro7 = NomeParametro8 = NomeParametro9 = NomeParametro10 = "";
+            ConteudoParametro1 = ConteudoParametro2 = ConteudoParametro3 = ConteudoParametro4 = ConteudoParametro5 = "";
+            ConteudoParametro6 = ConteudoParametro7 = ConteudoParametro8 = ConteudoParametro9 = ConteudoParametro10 = "";
         }
 
         #region Dashboard Eventos

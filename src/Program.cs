@@ -18,8 +18,9 @@ namespace EnviarEmail {
 
             try
             {
-                // Run blocks until Form1 closes, so the cleanup below happens only after the
-                // window is gone; an exception from the form skips it and lands in the catch.
+                // Form1 does the whole batch in its constructor and closes itself there, so Run
+                // is handed a disposed form and throws ObjectDisposedException. The cleanup in the
+                // catch is therefore the one that runs at the end of a normal batch too.
                 Application.Run(new Form1());
 
                 System.IO.DirectoryInfo TodosArquivos = new System.IO.DirectoryInfo(@"./");
@@ -35,7 +36,8 @@ namespace EnviarEmail {
             catch (Exception)
             {
                 // Same cleanup after a failure; any error here is swallowed so the process still
-                // exits quietly.
+                // exits quietly. A file that can't be deleted, such as one still open, is skipped
+                // and the rest are still removed.
                 try
                 {
                     System.IO.DirectoryInfo TodosArquivos = new System.IO.DirectoryInfo(@"./");
@@ -43,7 +45,7 @@ namespace EnviarEmail {
                     foreach (System.IO.FileInfo ArquivoAtual in TodosArquivos.GetFiles())
                     {
                         if (ArquivoAtual.Extension.ToUpper() == ".PDF")
-                            ArquivoAtual.Delete();
+                            try { ArquivoAtual.Delete(); } catch (Exception) { }
                     }
                 }
                 catch (Exception)

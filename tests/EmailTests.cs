@@ -31,6 +31,9 @@ namespace EnviarEmail.Tests
                 programa.Email(1, "ana@exemplo.com;bia@exemplo.com", "chefe@exemplo.com", " ", "Relatório", "<p>Olá</p>");
                 programa.Dashboard(1, 1, "Vendas", 1, "42", "grade", "grafico");
                 programa.Dashboard(2, 1, "Estoque", 0, "Centro", "grade");
+                // No stored value: the parameter keeps its default, not the one before.
+                programa.Dashboard(3, 1, "Metas", 0, "x", "grade");
+                programa.Sql("DELETE FROM BIDASHBOARDSXPARAMETROS WHERE IDANEXODASHBOARD = 3");
 
                 programa.Rodar();
 
@@ -41,9 +44,10 @@ namespace EnviarEmail.Tests
                 // Mono writes a UTF-8 body with its byte order mark.
                 Assert.Equal("<p>Olá</p>", mensagem.HtmlBody.TrimStart('\uFEFF'));
                 MimePart[] anexos = mensagem.Attachments.Cast<MimePart>().ToArray();
-                Assert.Equal(new[] { "Vendas - grade1.pdf", "Vendas - grafico2.pdf", "Estoque(2)3.pdf" }, anexos.Select(a => a.FileName));
+                Assert.Equal(new[] { "Vendas - grade1.pdf", "Vendas - grafico2.pdf", "Estoque(2)3.pdf", "Metas(3)4.pdf" }, anexos.Select(a => a.FileName));
                 Assert.All(anexos.Take(2), a => Assert.Contains("(Cliente = 42)", Texto(a)));
                 Assert.Contains("(Cliente = Centro)", Texto(anexos[2]));
+                Assert.Contains("(Cliente = 0)", Texto(anexos[3]));
                 Assert.StartsWith("%PDF-", Texto(anexos[2]));
                 Assert.Equal(new[] { "SUCESSO: " }, programa.Logs(1));
                 Assert.Empty(Directory.GetFiles(programa.Pasta, "*.pdf"));
@@ -73,21 +77,20 @@ namespace EnviarEmail.Tests
         }
 
         [Fact]
-        public void Acao1ComCopiaVaziaFalhaSemEnviar()
+        public void Acao1ComCopiasVaziasEnviaSemCopia()
         {
             using (Correio correio = new Correio())
             using (Programa programa = new Programa("ORACLE", correio.Porta))
             {
                 programa.Disparo(1, 1);
                 programa.Agendamento(1, 1, 1);
-                programa.Email(1, "ana@exemplo.com", "", " ", "Relatório", "<p>Olá</p>");
+                programa.Email(1, "ana@exemplo.com", "", null, "Relatório", "<p>Olá</p>");
 
                 programa.Rodar();
 
-                Assert.Empty(correio.Mensagens());
-                string log = Assert.Single(programa.Logs(1));
-                Assert.StartsWith("FALHA:", log);
-                Assert.Contains("address", log);
+                MimeMessage mensagem = Assert.Single(correio.Mensagens());
+                Assert.Empty(mensagem.Cc);
+                Assert.Equal(new[] { "SUCESSO: " }, programa.Logs(1));
             }
         }
 
@@ -133,7 +136,7 @@ namespace EnviarEmail.Tests
                 programa.Agendamento(1, 1, 3, "SELECT 'isto não é endereço' AS EMAIL, 'A' AS NOME" + programa.Dual + " UNION ALL SELECT 'bia@exemplo.com', 'B'" + programa.Dual);
                 programa.Email(1, "#EMAIL#", null, null, "Aviso", "#NOME#");
 
-                programa.Rodar(fecharMensagens: true);
+                programa.Rodar();
 
                 Assert.Equal("B", Assert.Single(correio.Mensagens()).HtmlBody);
                 Assert.Equal(2, programa.Logs(1).Count);

@@ -83,6 +83,9 @@ namespace EnviarEmail.Tests
                 programa.Agendamento(2, 2, 2, "INSERT INTO RODADAS VALUES (2)");
                 programa.Disparo(3, 1, " ");
                 programa.Agendamento(3, 3, 2, "INSERT INTO RODADAS VALUES (3)");
+                // No rows counts as not 1, and the jobs after it still run.
+                programa.Disparo(4, 1, "SELECT 1" + programa.Dual + " WHERE 1 = 0");
+                programa.Agendamento(4, 4, 2, "INSERT INTO RODADAS VALUES (4)");
 
                 programa.Rodar();
 
@@ -120,27 +123,32 @@ namespace EnviarEmail.Tests
                 programa.Log(21, "SUCESSO", "-20 minutes");
                 programa.Disparo(22, 2, null, agora.Hour < 12 ? "23:00" : "00:00", agora.Hour < 12 ? "23:59" : "01:00");
                 programa.Agendamento(22, 22, 2, "SELECT 1");
-                // Type 3: on the flagged weekdays (DIASEMANA01 is Monday), once a day.
+                // Type 3: on the flagged weekdays (DIASEMANA01 is Monday), once a day, up to
+                // DATAFINAL whatever RECORRENCIA holds.
                 string hoje = "DIASEMANA0" + (((int)agora.DayOfWeek + 6) % 7 + 1);
                 programa.Disparo(30, 3);
-                programa.Sql("UPDATE BIAGENDAMENTOSXDISPAROS SET " + hoje + " = 1 WHERE IDDISPARO = 30");
+                programa.Sql("UPDATE BIAGENDAMENTOSXDISPAROS SET " + hoje + " = 1, RECORRENCIA = 7 WHERE IDDISPARO = 30");
                 programa.Agendamento(30, 30, 2, "SELECT 1");
                 programa.Disparo(31, 3);
                 programa.Sql("UPDATE BIAGENDAMENTOSXDISPAROS SET DIASEMANA01 = 1, DIASEMANA02 = 1, DIASEMANA03 = 1, DIASEMANA04 = 1, DIASEMANA05 = 1, DIASEMANA06 = 1, DIASEMANA07 = 1, " + hoje + " = 0 WHERE IDDISPARO = 31");
                 programa.Agendamento(31, 31, 2, "SELECT 1");
-                // Type 4: on the flagged months and days of the month, once that day.
+                // Type 4: on the flagged months and days of the month, once that day of each year.
                 string mes = "MES" + agora.ToString("MM");
                 programa.Disparo(40, 4);
-                programa.Sql("UPDATE BIAGENDAMENTOSXDISPAROS SET " + mes + " = 1, DIA" + agora.ToString("dd") + " = 1 WHERE IDDISPARO = 40");
+                programa.Sql("UPDATE BIAGENDAMENTOSXDISPAROS SET " + mes + " = 1, DIA" + agora.ToString("dd") + " = 1, RECORRENCIA = 7 WHERE IDDISPARO = 40");
                 programa.Agendamento(40, 40, 2, "SELECT 1");
                 programa.Disparo(41, 4);
                 programa.Sql("UPDATE BIAGENDAMENTOSXDISPAROS SET " + mes + " = 1, DIA" + agora.AddDays(1).ToString("dd") + " = 1 WHERE IDDISPARO = 41");
                 programa.Agendamento(41, 41, 2, "SELECT 1");
+                programa.Disparo(42, 4);
+                programa.Sql("UPDATE BIAGENDAMENTOSXDISPAROS SET " + mes + " = 1, DIA" + agora.ToString("dd") + " = 1 WHERE IDDISPARO = 42");
+                programa.Agendamento(42, 42, 2, "SELECT 1");
+                programa.Log(42, "SUCESSO", "-1 year");
 
                 programa.Rodar();
                 programa.Rodar();
 
-                Assert.Equal(new[] { 10L, 20L, 30L, 40L }, programa.Consulta("SELECT IDAGENDAMENTO FROM BIAGENDAMENTOSLOGS WHERE IDLOGAGENDAMENTO > 3 ORDER BY 1").Select(l => Convert.ToInt64(l[0])));
+                Assert.Equal(new[] { 10L, 20L, 30L, 40L, 42L }, programa.Consulta("SELECT IDAGENDAMENTO FROM BIAGENDAMENTOSLOGS WHERE IDLOGAGENDAMENTO > 4 ORDER BY 1").Select(l => Convert.ToInt64(l[0])));
             }
         }
     }

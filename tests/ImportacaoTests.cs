@@ -18,7 +18,7 @@ namespace EnviarEmail.Tests
         /// </summary>
         [Theory]
         [InlineData("ORACLE", "VARCHAR (4000)")]
-        [InlineData("ORACLEMANAGED", "NUMBER(14,0)")]
+        [InlineData("ORACLEMANAGED", "NUMBER")]
         [InlineData("SQL", "VARCHAR (4000)")]
         public void Acao4TrocaATabelaPelaPlanilha(string dataBase, string tipoQuantidade)
         {
@@ -43,11 +43,13 @@ namespace EnviarEmail.Tests
         }
 
         [Fact]
-        public void Acao4SemNomeDeTabelaOuSemArquivoFalha()
+        public void Acao4SemNomeDeTabelaOuSemArquivoFalhaEMantemATabela()
         {
             using (Programa programa = new Programa("ORACLE"))
             {
                 Planilha(programa);
+                programa.Sql("CREATE TABLE VENDAS (PRODUTO VARCHAR2(50))");
+                programa.Sql("INSERT INTO VENDAS VALUES ('Antigo')");
                 programa.Disparo(1, 1);
                 programa.Agendamento(1, 1, 4, "vendas.xlsx", " ");
                 programa.Disparo(2, 1);
@@ -57,6 +59,7 @@ namespace EnviarEmail.Tests
 
                 Assert.Equal(new[] { "FALHA:Nome inválido:  " }, programa.Logs(1));
                 Assert.StartsWith("FALHA:", Assert.Single(programa.Logs(2)));
+                Assert.Equal("Antigo", Assert.Single(programa.Consulta("SELECT PRODUTO FROM VENDAS"))[0]);
             }
         }
     }

@@ -133,10 +133,9 @@ namespace EnviarEmail.Tests
         }
 
         /// <summary>
-        /// Starts the program as the scheduler does and waits for it to end by itself. With
-        /// fecharMensagens, Return is pressed now and then to close its message boxes.
+        /// Starts the program as the scheduler does and waits for it to end by itself.
         /// </summary>
-        public void Rodar(bool fecharMensagens = false)
+        public void Rodar()
         {
             ProcessStartInfo inicio = new ProcessStartInfo("mono", "EnviarEmail.exe") { WorkingDirectory = Pasta, UseShellExecute = false };
             using (Process processo = Process.Start(inicio))
@@ -145,10 +144,6 @@ namespace EnviarEmail.Tests
                 while (!processo.WaitForExit(1000))
                 {
                     Assert.True(relogio.Elapsed < TimeSpan.FromSeconds(90), "o programa não terminou");
-                    if (fecharMensagens)
-                    {
-                        Process.Start("xdotool", "key Return").WaitForExit();
-                    }
                 }
                 Assert.Equal(0, processo.ExitCode);
             }

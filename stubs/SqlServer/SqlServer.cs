@@ -325,7 +325,7 @@ namespace SqlServer
     }
 
     /// <summary>
-    /// DATEPART(weekday | month | day, date); weekday 1 is Sunday.
+    /// DATEPART(weekday | month | year | day, date); weekday 1 is Sunday.
     /// </summary>
     [SqliteFunction(Name = "DATEPART", Arguments = 2, FuncType = FunctionType.Scalar)]
     internal class DatePart : SqliteFunction
@@ -339,6 +339,8 @@ namespace SqlServer
                     return (int)data.DayOfWeek + 1;
                 case "month":
                     return data.Month;
+                case "year":
+                    return data.Year;
                 default:
                     return data.Day;
             }
