@@ -936,7 +936,7 @@ namespace EnviarEmail
                                                 // sends the whole dashboard as a single PDF.
                                                 command1.CommandText = " SELECT B.ITEMPORANEXO FROM BIDASHBOARDS A INNER JOIN BIANEXOSXDASHBOARDS B ON A.IDDASHBOARD = B.IDDASHBOARD AND B.IDAGENDAMENTOACAOEMAIL = " + row1["IDAGENDAMENTOACAOEMAIL"].ToString() + " WHERE A.IDDASHBOARD = " + IDDashboard;
                                                 bool ExportarDashboard = false;
-                                                OracleDataReader reader2 = (OracleDataReader)command1.ExecuteReader();
+                                                OracleDataReader reader2 = command1.ExecuteReader();
                                                 reader2.Read();
                                                 // Oracle returns the NUMBER as decimal. With no
                                                 // matching attachment row, GetDecimal throws and the
@@ -1043,7 +1043,7 @@ namespace EnviarEmail
 
                                                 // Per-item export: one PDF and one attachment for
                                                 // every item in the dashboard.
-                                                if (ExportarDashboard == true)
+                                                if (ExportarDashboard)
                                                 {
                                                     foreach (DevExpress.DashboardCommon.DashboardItem item in dashboardViewer1.Dashboard.Items.ToList())
                                                     {
@@ -1139,7 +1139,7 @@ namespace EnviarEmail
 
                                             command1.CommandText = " SELECT B.ITEMPORANEXO FROM BIDASHBOARDS A INNER JOIN BIANEXOSXDASHBOARDS B ON A.IDDASHBOARD = B.IDDASHBOARD AND B.IDAGENDAMENTOACAOEMAIL = " + row1["IDAGENDAMENTOACAOEMAIL"].ToString() + " WHERE A.IDDASHBOARD = " + IDDashboard;
                                             bool ExportarDashboard = false;
-                                            Oracle.ManagedDataAccess.Client.OracleDataReader reader2 = (Oracle.ManagedDataAccess.Client.OracleDataReader)command1.ExecuteReader();
+                                            Oracle.ManagedDataAccess.Client.OracleDataReader reader2 = command1.ExecuteReader();
                                             reader2.Read();
                                             // The managed driver also returns the NUMBER as
                                             // decimal; with no row, GetDecimal throws and the job
@@ -1227,7 +1227,7 @@ namespace EnviarEmail
 
                                            dashboardViewer1.LoadDashboard(memDashboard);
 
-                                            if (ExportarDashboard == true)
+                                            if (ExportarDashboard)
                                             {
                                                 foreach (DevExpress.DashboardCommon.DashboardItem item in dashboardViewer1.Dashboard.Items.ToList())
                                                 {
@@ -1373,7 +1373,7 @@ namespace EnviarEmail
                                            // reason as in the Oracle case.
                                            dashboardViewer1.LoadDashboard(memDashboard);
 
-                                            if (ExportarDashboard == true)
+                                            if (ExportarDashboard)
                                             {
                                                 foreach (DevExpress.DashboardCommon.DashboardItem item in dashboardViewer1.Dashboard.Items.ToList())
                                                 {
@@ -1476,7 +1476,7 @@ namespace EnviarEmail
 
                         // Host, SSL, Port, Email and Emailsenha come from appSettings. SSL must
                         // read 'true' or 'false' in any case, otherwise Convert.ToBoolean throws.
-                        using (SmtpClient smtp = new SmtpClient(Convert.ToString(ConfigurationManager.AppSettings["Host"].ToString())))
+                        using (SmtpClient smtp = new SmtpClient(ConfigurationManager.AppSettings["Host"].ToString()))
                         {
                             // A missing or non-numeric Port makes Convert.ToInt32 throw inside the
                             // try, so the job is logged as FALHA.
@@ -1925,7 +1925,7 @@ namespace EnviarEmail
                                                     bool ExportarDashboard = false;
                                                     // With no matching attachment row, GetDecimal
                                                     // throws, and this recipient row is logged as FALHA.
-                                                    OracleDataReader reader2 = (OracleDataReader)command1.ExecuteReader();
+                                                    OracleDataReader reader2 = command1.ExecuteReader();
                                                     reader2.Read();
                                                     if (Convert.ToInt32(reader2.GetDecimal(0)) == 1)
                                                     {
@@ -2069,7 +2069,7 @@ namespace EnviarEmail
 
                                                     // The export mode and file naming are the same as in
                                                     // action 1.
-                                                    if (ExportarDashboard == true)
+                                                    if (ExportarDashboard)
                                                     {
                                                         foreach (DevExpress.DashboardCommon.DashboardItem item in dashboardViewer1.Dashboard.Items.ToList())
                                                         {
@@ -2141,7 +2141,7 @@ namespace EnviarEmail
                                                                         " AND B.IDAGENDAMENTOACAOEMAIL = " + row1["IDAGENDAMENTOACAOEMAIL"].ToString() +
                                                                         " WHERE A.IDDASHBOARD = " + IDDashboard;
                                                     bool ExportarDashboard = false;
-                                                    Oracle.ManagedDataAccess.Client.OracleDataReader reader2 = (Oracle.ManagedDataAccess.Client.OracleDataReader)command1.ExecuteReader();
+                                                    Oracle.ManagedDataAccess.Client.OracleDataReader reader2 = command1.ExecuteReader();
                                                     reader2.Read();
                                                     // The flag is read as decimal; with no row,
                                                     // GetDecimal throws and the row is logged as FALHA.
@@ -2276,7 +2276,7 @@ namespace EnviarEmail
                                                     // values.
                                                     dashboardViewer1.LoadDashboard(memDashboard);
 
-                                                    if (ExportarDashboard == true)
+                                                    if (ExportarDashboard)
                                                     {
                                                         foreach (DevExpress.DashboardCommon.DashboardItem item in dashboardViewer1.Dashboard.Items.ToList())
                                                         {
@@ -2473,7 +2473,7 @@ namespace EnviarEmail
                                                     // Loaded after the placeholders have been replaced.
                                                     dashboardViewer1.LoadDashboard(memDashboard);
 
-                                                    if (ExportarDashboard == true)
+                                                    if (ExportarDashboard)
                                                     {
                                                         foreach (DevExpress.DashboardCommon.DashboardItem item in dashboardViewer1.Dashboard.Items.ToList())
                                                         {
@@ -2648,7 +2648,7 @@ namespace EnviarEmail
 
                                         // SMTP settings are read fresh for every message, from the
                                         // same appSettings keys as in action 1.
-                                        using (SmtpClient smtp = new SmtpClient(Convert.ToString(ConfigurationManager.AppSettings["Host"].ToString())))
+                                        using (SmtpClient smtp = new SmtpClient(ConfigurationManager.AppSettings["Host"].ToString()))
                                         {
                                             smtp.EnableSsl = Convert.ToBoolean(ConfigurationManager.AppSettings["SSL"].ToString());
                                             smtp.Port = Convert.ToInt32(ConfigurationManager.AppSettings["Port"]);
@@ -3041,7 +3041,7 @@ namespace EnviarEmail
                                         // Only this case types its columns: a Double column
                                         // becomes NUMBER. The values are still inserted as
                                         // quoted text.
-                                        if ((column.ValueType.ToString()).ToUpper() == "SYSTEM.DOUBLE")
+                                        if (column.ValueType.ToString().ToUpper() == "SYSTEM.DOUBLE")
                                         {
                                             // No precision or scale is given, so fractional
                                             // values are kept as they are.
