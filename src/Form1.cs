@@ -849,11 +849,9 @@ namespace EnviarEmail
                             // log. The '/' in the format is the current culture's date separator,
                             // so the text fits the 'dd/mm/yyyy hh24:mi:ss' masks below only under
                             // a culture whose separator is '/'.
-                            string horda = "";
-                            string hordafim = "";
                             DateTime data = DateTime.Now;
-                            horda = data.ToString("dd/MM/yyyy HH:mm:ss");
-                            hordafim = "";
+                            string horda = data.ToString("dd/MM/yyyy HH:mm:ss");
+                            string hordafim = "";
 
                 #region Tipo Ação 1
 
@@ -1129,8 +1127,7 @@ namespace EnviarEmail
                                             sqlConnection8.Open();
                                             data = DateTime.Now;
                                             horda = data.ToString("dd/MM/yyyy HH:mm:ss");
-                                            string querydash1 = "SELECT ARQUIVO FROM BIDASHBOARDS WHERE IDDASHBOARD = " + IDDashboard;
-                                            Oracle.ManagedDataAccess.Client.OracleCommand command1 = new Oracle.ManagedDataAccess.Client.OracleCommand(querydash1, sqlConnection8);
+                                            Oracle.ManagedDataAccess.Client.OracleCommand command1 = new Oracle.ManagedDataAccess.Client.OracleCommand("SELECT ARQUIVO FROM BIDASHBOARDS WHERE IDDASHBOARD = " + IDDashboard, sqlConnection8);
                                             Oracle.ManagedDataAccess.Client.OracleDataReader reader1 = command1.ExecuteReader();
                                             reader1.Read();
                                             // The definition text is re-encoded to UTF-8 for
@@ -1283,8 +1280,7 @@ namespace EnviarEmail
                                             sqlConnection8.Open();
                                             data = DateTime.Now;
                                             horda = data.ToString("dd/MM/yyyy HH:mm:ss");
-                                            string querydash1 = "SELECT ARQUIVO FROM BIDASHBOARDS WHERE IDDASHBOARD = " + IDDashboard;
-                                            SqlCommand command1 = new SqlCommand(querydash1, sqlConnection8);
+                                            SqlCommand command1 = new SqlCommand("SELECT ARQUIVO FROM BIDASHBOARDS WHERE IDDASHBOARD = " + IDDashboard, sqlConnection8);
                                             // A missing dashboard makes ExecuteScalar return null,
                                             // so ToString throws and the job is logged as FALHA.
                                             MemoryStream memDashboard = new MemoryStream(Encoding.UTF8.GetBytes(command1.ExecuteScalar().ToString()));
@@ -1443,13 +1439,8 @@ namespace EnviarEmail
                         email.IsBodyHtml = true;
                         email.BodyEncoding = Encoding.UTF8;
 
-                        string[] Emailscc = ",".Split(',');
-                        string[] Emailscco = ",".Split(',');
-
-                        // The ',' placeholders above are always overwritten here, so they never
-                        // reach the copy lists.
-                        Emailscc = row1["EMAILCC"].ToString().Split(';');
-                        Emailscco = row1["EMAILCCO"].ToString().Split(';');
+                        string[] Emailscc = row1["EMAILCC"].ToString().Split(';');
+                        string[] Emailscco = row1["EMAILCCO"].ToString().Split(';');
 
                         // configuração do email
                         foreach (var item in Emailscc.ToList())
@@ -1535,7 +1526,6 @@ namespace EnviarEmail
                             else if (DataBase == "SQL")
                         {
                                 // QUANDO FOR BANCO SQL
-                                string dataabre = horda.Substring(6, 4) + "-" + horda.Substring(3, 2) + "-" + horda.Substring(0, 2) + " " + horda.Substring(11, 8);
                                 // Same SUCESSO row on SQL Server; ISNULL plays the part of NVL, so
                                 // the first id is again 1.
                                 using (SqlConnection sqlConnection = new SqlConnection(ConnectionString))
@@ -1544,7 +1534,6 @@ namespace EnviarEmail
                                     sqlConnection.Open();
                                     data = DateTime.Now;
                                     hordafim = data.ToString("dd/MM/yyyy HH:mm:ss");
-                                    string datafim = hordafim.Substring(6, 4) + "-" + hordafim.Substring(3, 2) + "-" + hordafim.Substring(0, 2) + " " + hordafim.Substring(11, 8);
                                     // Same column order as the Oracle insert. The start and end
                                     // stamps are the dd/MM/yyyy text built above.
                                     SqlCommand cmd = new SqlCommand(" INSERT INTO BIAGENDAMENTOSLOGS VALUES ( ISNULL((SELECT MAX(IDLOGAGENDAMENTO) FROM BIAGENDAMENTOSLOGS),0)+1 ," + row1["IDAGENDAMENTO"].ToString() + ",  0,  CONVERT(DATETIME, '" + horda + "', 104), CONVERT(DATETIME, '" + hordafim + "', 104), 'SUCESSO',  1,  ' ')", sqlConnection);
@@ -2127,8 +2116,7 @@ namespace EnviarEmail
                                                     sqlConnection8.Open();
                                                     data = DateTime.Now;
                                                     horda = data.ToString("dd/MM/yyyy HH:mm:ss");
-                                                    string querydash1 = "SELECT ARQUIVO FROM BIDASHBOARDS WHERE IDDASHBOARD = " + IDDashboard;
-                                                    Oracle.ManagedDataAccess.Client.OracleCommand command1 = new Oracle.ManagedDataAccess.Client.OracleCommand(querydash1, sqlConnection8);
+                                                    Oracle.ManagedDataAccess.Client.OracleCommand command1 = new Oracle.ManagedDataAccess.Client.OracleCommand("SELECT ARQUIVO FROM BIDASHBOARDS WHERE IDDASHBOARD = " + IDDashboard, sqlConnection8);
                                                     Oracle.ManagedDataAccess.Client.OracleDataReader reader1 = command1.ExecuteReader();
                                                     reader1.Read();
                                                     MemoryStream memDashboard = new MemoryStream(Encoding.UTF8.GetBytes(reader1.GetString(0)));
@@ -2331,8 +2319,7 @@ namespace EnviarEmail
                                                     sqlConnection8.Open();
                                                     data = DateTime.Now;
                                                     horda = data.ToString("dd/MM/yyyy HH:mm:ss");
-                                                    string querydash1 = "SELECT ARQUIVO FROM BIDASHBOARDS WHERE IDDASHBOARD = " + IDDashboard;
-                                                    SqlCommand command1 = new SqlCommand(querydash1, sqlConnection8);
+                                                    SqlCommand command1 = new SqlCommand("SELECT ARQUIVO FROM BIDASHBOARDS WHERE IDDASHBOARD = " + IDDashboard, sqlConnection8);
                                                     // A missing dashboard gives null here, and this row
                                                     // is logged as FALHA.
                                                     MemoryStream memDashboard = new MemoryStream(Encoding.UTF8.GetBytes(command1.ExecuteScalar().ToString()));
@@ -2600,9 +2587,8 @@ namespace EnviarEmail
                                         // The filled body is sent as HTML, encoded as UTF-8.
                                         email.IsBodyHtml = true;
                                             email.BodyEncoding = Encoding.UTF8;
-                                        // Placeholders that are overwritten just below.
-                                        string[] Emailscc = ",".Split(',');
-                                            string[] Emailscco = ",".Split(',');
+                                        string[] Emailscc;
+                                        string[] Emailscco;
 
                                     // '#CC#' takes the copies from the row's CC column.
                                     if (row1["EMAILCC"].ToString().ToUpper() == "#CC#")
@@ -2699,14 +2685,12 @@ namespace EnviarEmail
                                         else if (DataBase == "SQL")
                                         {
                                             // QUANDO FOR BANCO SQL
-                                            string dataabre = horda.Substring(6, 4) + "-" + horda.Substring(3, 2) + "-" + horda.Substring(0, 2) + " " + horda.Substring(11, 8);
                                             using (SqlConnection sqlConnection = new SqlConnection(ConnectionString))
                                             {
                                                 // Abre a conexão com o banco
                                                 sqlConnection.Open();
                                                 data = DateTime.Now;
                                                 hordafim = data.ToString("dd/MM/yyyy HH:mm:ss");
-                                                string datafim = hordafim.Substring(6, 4) + "-" + hordafim.Substring(3, 2) + "-" + hordafim.Substring(0, 2) + " " + hordafim.Substring(11, 8);
                                                 // Same SUCESSO row on SQL Server.
                                                 SqlCommand cmd = new SqlCommand(" INSERT INTO BIAGENDAMENTOSLOGS VALUES ( ISNULL((SELECT MAX(IDLOGAGENDAMENTO) FROM BIAGENDAMENTOSLOGS),0)+1 ," + row1["IDAGENDAMENTO"].ToString() + ",  0,  CONVERT(DATETIME, '" + horda + "', 104), CONVERT(DATETIME, '" + hordafim + "', 104), 'SUCESSO',  1,  ' ')", sqlConnection);
                                                 cmd.ExecuteNonQuery();
@@ -2867,7 +2851,6 @@ namespace EnviarEmail
                             // The path is PastaComp followed directly by the file name, so
                             // PastaComp must end with a path separator.
                             Workbook x1 = new Workbook();
-                            Worksheet ws1 = x1.Worksheets[0];
                             // Load a document.
                             x1.LoadDocument(System.Configuration.ConfigurationManager.AppSettings["PastaComp"] + nomearquivoexcel);
 
@@ -2927,10 +2910,9 @@ namespace EnviarEmail
                                         cmd.ExecuteNonQuery();
                                     }
                                     catch (Exception) { }
-                                    string queryTabela = " ";
                                     // Column definitions are appended one by one, each ending with
                                     // ', '.
-                                    queryTabela = "create table " + tabela + "(";
+                                    string queryTabela = "create table " + tabela + "(";
 
                                     foreach (DataGridViewColumn column in dataGridView1.Columns)
                                     {
@@ -3032,8 +3014,7 @@ namespace EnviarEmail
                                         cmd.ExecuteNonQuery();
                                     }
                                     catch (Exception) { }
-                                    string queryTabela = " ";
-                                    queryTabela = "create table " + tabela + "(";
+                                    string queryTabela = "create table " + tabela + "(";
 
                                     foreach (DataGridViewColumn column in dataGridView1.Columns)
                                     {
@@ -3141,9 +3122,8 @@ namespace EnviarEmail
                                         cmd.CommandText = "drop table " + tabela;
                                         cmd.ExecuteNonQuery();
                                     }
-                                    catch (Exception e) { }
-                                    string queryTabela = " ";
-                                queryTabela = "create table " + tabela + "(";
+                                    catch (Exception) { }
+                                    string queryTabela = "create table " + tabela + "(";
 
                                 foreach (DataGridViewColumn column in dataGridView1.Columns)
                                 {
@@ -3162,7 +3142,7 @@ namespace EnviarEmail
                                 foreach (DataGridViewRow row in dataGridView1.Rows)
                                 {
                                     // One statement per grid row, as in the Oracle case.
-                                    queryTabela = queryTabela + " INSERT INTO " + tabela + " VALUES( "; ;
+                                    queryTabela = queryTabela + " INSERT INTO " + tabela + " VALUES( ";
                                     foreach (DataGridViewColumn column in dataGridView1.Columns)
                                     {
                                         // A null cell is stored as a single space.

@@ -11,27 +11,14 @@ using ExcelDataReader;
 
 namespace DevExpress.Spreadsheet
 {
-    public class Worksheet
-    {
-        public string Name { get; set; }
-    }
-
     public class Workbook
     {
-        // A new workbook holds one empty sheet until a document is loaded.
-        public List<Worksheet> Worksheets { get; } = new List<Worksheet> { new Worksheet { Name = "Sheet1" } };
-
+        // Opening the file as a spreadsheet fails where it is missing or of another kind.
         public void LoadDocument(string fileName)
         {
             using (FileStream arquivo = File.OpenRead(fileName))
-            using (IExcelDataReader leitor = ExcelReaderFactory.CreateReader(arquivo))
+            using (ExcelReaderFactory.CreateReader(arquivo))
             {
-                Worksheets.Clear();
-                do
-                {
-                    Worksheets.Add(new Worksheet { Name = leitor.Name });
-                }
-                while (leitor.NextResult());
             }
         }
     }
