@@ -640,16 +640,16 @@ namespace EnviarEmail
             // and the attachments open them by that relative name, so this clears the files
             // earlier runs left behind.
             DirectoryInfo diretorio = new DirectoryInfo("./");
-            foreach (FileInfo files in diretorio.GetFiles()){
+            foreach (FileInfo arquivo in diretorio.GetFiles()){
                 // A file that can't be deleted, for instance one still held open elsewhere, is
                 // skipped, and the cleanup carries on with the rest.
                 try
                 {
                 // Upper-casing the extension makes the test case-insensitive, so '.pdf', '.Pdf'
                 // and '.PDF' are all removed.
-                if (files.Extension.ToUpper() == ".PDF")
+                if (arquivo.Extension.ToUpper() == ".PDF")
                     {
-                        files.Delete();
+                        arquivo.Delete();
                     }
                 }
                 catch (Exception)
@@ -2850,9 +2850,9 @@ namespace EnviarEmail
 
                             // The path is PastaComp followed directly by the file name, so
                             // PastaComp must end with a path separator.
-                            Workbook x1 = new Workbook();
+                            Workbook workbook = new Workbook();
                             // Load a document.
-                            x1.LoadDocument(System.Configuration.ConfigurationManager.AppSettings["PastaComp"] + nomearquivoexcel);
+                            workbook.LoadDocument(System.Configuration.ConfigurationManager.AppSettings["PastaComp"] + nomearquivoexcel);
 
                             // ExcelDataSource reads the worksheet named in OBSERVACOESS. Binding
                             // it to dataGridView1 is what produces the columns and rows used
